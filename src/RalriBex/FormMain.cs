@@ -9,7 +9,7 @@ using System.IO;
 using System.Reflection;
 using Ftdi;
 using System.Threading;
-using Ftdi.Ftd2xx;
+using static Ftdi.Ftd2xx;
 using Norrotec.Manufacturing;
 using Norrotec.RalriBex.Properties;
 
