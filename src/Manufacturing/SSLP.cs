@@ -64,6 +64,8 @@ namespace Norrotec.Manufacturing
 
 			using (var sw = new StreamWriter(filepath, false))		// Create (overwrite)
 			{
+				// The format is CRLF on every platform: LoadFromFile counts 2 bytes per line end.
+				sw.NewLine = "\r\n";
 				// Write out the header
 				sw.WriteLine("SSLPv1");		// Not really needed, but added for future replacement
 				sw.WriteLine("version: " + Version);

@@ -66,6 +66,9 @@ namespace Norrotec.RalriBex
 
             // WndProc treats WM_SYSCOMMAND with WParam equal to ABOUT_MENU_ID as this menu item.
             AdvancedForms.AddToSystemMenu(this, "About...");
+
+            // Subscribes this window to device arrivals and removals; FormClosed unregisters it.
+            DeviceNotification.Register(this.Handle);
         }
 
         /// <summary>
@@ -892,6 +895,7 @@ namespace Norrotec.RalriBex
         /// <param name="message"></param>
         public static void Log(string message)
         {
+            System.Diagnostics.Trace.WriteLine(message);
         }
 
         #endregion
