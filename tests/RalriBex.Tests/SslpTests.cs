@@ -20,15 +20,14 @@ namespace Norrotec.RalriBex.Tests
         }
 
         /// <summary>
-        /// Saves a package of the given payload with SaveToFile and returns its path.
+        /// Saves a package of the given payload with SaveToFile.
         /// </summary>
-        internal static string SavePackage(string dir, byte[] payload, string encryption)
+        internal static void SavePackage(string package, byte[] payload, string encryption)
         {
-            string input = Path.Combine(dir, "payload.bin");
+            string input = package + ".payload";
             File.WriteAllBytes(input, payload);
-            string package = Path.Combine(dir, "package.sslp");
             new Sslp("1.2", "2026-12-14", "test build", "9212", encryption, input).SaveToFile(package);
-            return package;
+            File.Delete(input);
         }
 
         [Theory]
@@ -38,8 +37,10 @@ namespace Norrotec.RalriBex.Tests
         {
             byte[] payload = new byte[1000];
             new Random(7).NextBytes(payload);
+            string package = Path.Combine(m_dir, "package.sslp");
+            SavePackage(package, payload, encryption);
             Sslp loaded = new Sslp();
-            loaded.LoadFromFile(SavePackage(m_dir, payload, encryption));
+            loaded.LoadFromFile(package);
 
             Assert.Equal("1.2", loaded.Version);
             Assert.Equal("2026-12-14", loaded.Stamp);
