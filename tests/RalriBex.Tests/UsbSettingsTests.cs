@@ -30,7 +30,7 @@ namespace Norrotec.RalriBex.Tests
             // Auto RTS, echo on, termination and half duplex on an RS-485 interface.
             Assert.Equal(0x3C, ((byte[])Value(Com7Device, "UserArea"))[10]);
 
-            settings = Select("COM1");
+            Select("COM1");
             settings = Select("COM7");
             Assert.Equal("600", Find<TextBox>(settings, "TextBox300").Text);
             Assert.Equal("RS-485 2-wire", Find<ComboBox>(settings, "ComboBoxElectricalMode").Text);
