@@ -365,9 +365,9 @@ namespace Ftdi
                 ID = BitConverter.ToUInt32(Data, location += 4);
                 LocId = BitConverter.ToUInt32(Data, location += 4);
                 SerialNumber = new char[16];
-                Buffer.BlockCopy(Data, location += 4, SerialNumber, 0, 16);
+                Encoding.ASCII.GetChars(Data, location += 4, 16, SerialNumber, 0);
                 Description = new char[64];
-                Buffer.BlockCopy(Data, location += 16, Description, 0, 64);
+                Encoding.ASCII.GetChars(Data, location += 16, 64, Description, 0);
                 Handle = BitConverter.ToUInt32(Data, location += 64);
             }
         }

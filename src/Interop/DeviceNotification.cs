@@ -130,6 +130,7 @@ namespace Norrotec.Interop
 
             //registers for status change notifications
             notificationHandle = RegisterDeviceNotification(windowHandle, devBroadcastDeviceInterfaceBuffer, 0);
+            Marshal.FreeHGlobal(devBroadcastDeviceInterfaceBuffer);
         }
 
         /// <summary>

@@ -553,15 +553,21 @@ namespace Norrotec.Interop
             // Opens a fresh interface set, separate from any instance's set, so that the index
             // found below refers to this set.
             var devInfoSet = Open(guid);
+            bool rv;
 
-            int index = GetIndexFromInstanceId(devInfoSet, instanceId);
-            var deviceInfoData = GetDeviceInfoData(devInfoSet, index);
+            try
+            {
+                int index = GetIndexFromInstanceId(devInfoSet, instanceId);
+                var deviceInfoData = GetDeviceInfoData(devInfoSet, index);
 
-            bool rv = SetupDiRemoveDevice(devInfoSet, ref deviceInfoData);
-
-            // Closed before the result is checked, so a failed removal does not leak the set. An
-            // exception from the two lookups above does leave it open.
-            Close(devInfoSet);
+                rv = SetupDiRemoveDevice(devInfoSet, ref deviceInfoData);
+            }
+            finally
+            {
+                // Closed before the result is checked, and also when a lookup above throws, so
+                // the set is never leaked.
+                Close(devInfoSet);
+            }
 
             if (!rv) throw new Exception("SetupDiRemoveDevice call failed.");
         }
@@ -580,62 +586,67 @@ namespace Norrotec.Interop
             // Open an instance of this driver.
             var devInfoSet = Open(guid);
 
-            // Get the device info index based on its instance id.
-            int index = GetIndexFromInstanceId(devInfoSet, instanceId);
-            var deviceInfoData = GetDeviceInfoData(devInfoSet, index);
-
-            // Friendly name, current PortName and description are all read before anything is
-            // written, so the new friendly name is built from the old values.
-            var friendlyName = GetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_FRIENDLYNAME);
-            var allocatedComPort = (string) GetRegistry(devInfoSet, index, "PortName", DiDevKeyType.DIREG_DEV);
-
-            string updatedName;
-            var deviceDesc = GetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_DEVICEDESC);
-
-            // If the current port appears in the friendly name, only that text is swapped, e.g.
-            // "USB Serial Port (COM4)" with newName COM8 becomes "USB Serial Port (COM8)".
-            // Otherwise the name is rebuilt from the description, or is just the port name if the
-            // description is empty.
-            if (friendlyName.Contains(allocatedComPort))
-                updatedName = friendlyName.Replace(allocatedComPort, newName);        // (COM4) becomes (COM8), for example.
-
-            else if (deviceDesc != string.Empty)                                                  // no match found
-                updatedName = deviceDesc + " (" + newName + ")";                            // append new
-
-            else // if device has no description, make the friendly name whatever the com port name is.
-                updatedName = newName;
-
-            // The friendly name is written first and PortName second; neither call reports
-            // failure, so a failed write is not detected here.
-            SetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_FRIENDLYNAME, updatedName); // Set it
-
-            // Set the new port name.
-            SetRegistry(
-                devInfoSet, 
-                index, 
-                "PortName", 
-                DiDevKeyType.DIREG_DEV, 
-                newName, 
-                RegistryValueKind.String
-            );
-
-
-            // See http://msdn.microsoft.com/en-us/library/ms791212.aspx
-
-            // Setup class install parameters for next function.
-            var changeParams = new SP_PROPCHANGE_PARAMS()
+            try
             {
-                cbSize = 8,
-                installFunction = (uint)DiFunctionCode.DIF_PROPERTYCHANGE,
-                scope = (uint)DiFlagScope.DICS_GLOBAL,
-                stateChange = (uint)DiDeviceState.DICS_PROPCHANGE     // 3: this is a property changed.         
-            };
+                // Get the device info index based on its instance id.
+                int index = GetIndexFromInstanceId(devInfoSet, instanceId);
+                var deviceInfoData = GetDeviceInfoData(devInfoSet, index);
 
-            // http://msdn2.microsoft.com/en-us/library/ms791193.aspx
-            if (SetupDiSetClassInstallParamsChange(devInfoSet, ref deviceInfoData, ref changeParams, (uint)Marshal.SizeOf(changeParams)) == true)
-                SetupDiChangeState(devInfoSet, ref deviceInfoData);
+                // Friendly name, current PortName and description are all read before anything is
+                // written, so the new friendly name is built from the old values.
+                var friendlyName = GetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_FRIENDLYNAME);
+                var allocatedComPort = (string) GetRegistry(devInfoSet, index, "PortName", DiDevKeyType.DIREG_DEV);
 
-            Close(devInfoSet);
+                string updatedName;
+                var deviceDesc = GetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_DEVICEDESC);
+
+                // If the current port appears in the friendly name, only that text is swapped, e.g.
+                // "USB Serial Port (COM4)" with newName COM8 becomes "USB Serial Port (COM8)".
+                // Otherwise the name is rebuilt from the description, or is just the port name if the
+                // description is empty.
+                if (friendlyName.Contains(allocatedComPort))
+                    updatedName = friendlyName.Replace(allocatedComPort, newName);        // (COM4) becomes (COM8), for example.
+
+                else if (deviceDesc != string.Empty)                                                  // no match found
+                    updatedName = deviceDesc + " (" + newName + ")";                            // append new
+
+                else // if device has no description, make the friendly name whatever the com port name is.
+                    updatedName = newName;
+
+                // The friendly name is written first and PortName second; neither call reports
+                // failure, so a failed write is not detected here.
+                SetStringProperty(devInfoSet, index, RegistryProperty.SPDRP_FRIENDLYNAME, updatedName); // Set it
+
+                // Set the new port name.
+                SetRegistry(
+                    devInfoSet, 
+                    index, 
+                    "PortName", 
+                    DiDevKeyType.DIREG_DEV, 
+                    newName, 
+                    RegistryValueKind.String
+                );
+
+
+                // See http://msdn.microsoft.com/en-us/library/ms791212.aspx
+
+                // Setup class install parameters for next function.
+                var changeParams = new SP_PROPCHANGE_PARAMS()
+                {
+                    cbSize = 8,
+                    installFunction = (uint)DiFunctionCode.DIF_PROPERTYCHANGE,
+                    scope = (uint)DiFlagScope.DICS_GLOBAL,
+                    stateChange = (uint)DiDeviceState.DICS_PROPCHANGE     // 3: this is a property changed.         
+                };
+
+                // http://msdn2.microsoft.com/en-us/library/ms791193.aspx
+                if (SetupDiSetClassInstallParamsChange(devInfoSet, ref deviceInfoData, ref changeParams, (uint)Marshal.SizeOf(changeParams)) == true)
+                    SetupDiChangeState(devInfoSet, ref deviceInfoData);
+            }
+            finally
+            {
+                Close(devInfoSet);
+            }
         }
 
         /// <summary>

@@ -168,8 +168,8 @@ namespace Norrotec.Manufacturing
 				// Check the header
 				if (!sr.ReadLine().Equals("SSLPv1"))
 					throw new FileLoadException("Not an SSLPv1 file!");
-				// The offsets assume single-byte characters and CRLF line ends: "SSLPv1" plus CRLF
-				// is 8 bytes.
+				// The offsets count the header's bytes in the reader's encoding and CRLF line ends:
+				// "SSLPv1" plus CRLF is 8 bytes.
 				pos += 8;       // Inc past version
 
 				// Parse the header
@@ -185,9 +185,9 @@ namespace Norrotec.Manufacturing
 						break;
 					}
 					input.Add(line);
-					// Each header line adds its length plus 2 for CRLF. For example, "stamp: abc"
-					// adds 12.
-					pos += line.Length + 2;
+					// Each header line adds its length in bytes plus 2 for CRLF. For example,
+					// "stamp: abc" adds 12.
+					pos += sr.CurrentEncoding.GetByteCount(line) + 2;
 				}
 
 				// Process

@@ -107,7 +107,7 @@ namespace Norrotec.RalriBex
         #region 16450
         case UartType.Uart16450:
           LabelUARTType.Text = "16450";
-          LabelFIFOSize.Text = "2";
+          LabelFIFOSize.Text = "1";
           break;
         #endregion
         #region 16550

@@ -429,9 +429,11 @@ namespace Norrotec.RalriBex
                 }
                 else
                 {
-                    // Standard UART
+                    // Standard UART, or RS-422/485 only, whose list starts with Tri-State
                     switch (ComboBoxElectricalMode.SelectedIndex)
                     {
+                        case 0 when newSettings.mod422485Only: // Tri-State
+                            break;
                         case 1:
                             newSettings.is422 = true;
                             break;
@@ -624,6 +626,7 @@ namespace Norrotec.RalriBex
                 deviceParameters.SetValue(DO_APPLY_KEY, 1, RegistryValueKind.DWord);
                 deviceParameters.Close();
             }
+            key.Close();
         }
         #endregion
         #region Private Functions

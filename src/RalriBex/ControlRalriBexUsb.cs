@@ -211,7 +211,7 @@ namespace Norrotec.RalriBex
                     // Use exported settings
 
                     int elements = (baudAliasTable.Length - 4) / 2;
-                    if ((int)baud > elements)
+                    if ((int)baud >= elements)
                         return string.Empty;
 
                     int offset = ((int)baud) * 2 + 4;
@@ -245,7 +245,7 @@ namespace Norrotec.RalriBex
                     // Use formulaic settings
 
                     int elements = (baudAliasTable.Length - 4) / 4;
-                    if ((int)baud > elements)
+                    if ((int)baud >= elements)
                         return string.Empty;
 
                     int offset = ((int)baud) * 4 + 4;
@@ -313,7 +313,7 @@ namespace Norrotec.RalriBex
                 {
                     // Use exported setting style (10:6 fractional)
                     int elements = (baudAliasTable.Length - 4) / 2;
-                    if ((int)baud > elements)
+                    if ((int)baud >= elements)
                         return false;
 
                     // Example: 115200 gives 26.04, and the 0.04 remainder is below 0.0625, so the
@@ -347,7 +347,7 @@ namespace Norrotec.RalriBex
                 {
                     // Use formulaic style
                     int elements = (baudAliasTable.Length - 4) / 4;
-                    if ((int)baud > elements)
+                    if ((int)baud >= elements)
                         return false;
 
                     double divisor = 3000000.0 / br;

@@ -232,8 +232,8 @@ namespace Norrotec.RalriBex
             {
                 if ((int)m.WParam == ABOUT_MENU_ID)
                 {
-                    FormAboutBox f = new FormAboutBox();
-                    f.ShowDialog();
+                    using (FormAboutBox f = new FormAboutBox())
+                        f.ShowDialog();
                 }
             }
 
@@ -683,7 +683,7 @@ namespace Norrotec.RalriBex
 
                 // Program each device!
 
-                for (int i = 0; i < d.Count; i++)
+                for (int i = 0, tries = 1; i < d.Count; i++)
                 {
                     // A device whose description no longer matches aborts the whole run through
                     // the catch below.
@@ -724,13 +724,17 @@ namespace Norrotec.RalriBex
                             m.Cycle();
                             m.Close();
                             // On failure the port is cycled, and decrementing i retries the same
-                            // device on the next pass.
-                            i--;
+                            // device on the next pass, up to three tries in all.
+                            if (tries++ < 3)
+                                i--;
+                            else
+                                tries = 1;
                             continue;
                         }
                         else
                         {
                             this.AddToLog("SUCCESS!  Device programmed properly.");
+                            tries = 1;
                         }
 
                         m.Close();

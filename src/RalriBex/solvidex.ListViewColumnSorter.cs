@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Numerics;
 using System.Windows.Forms;
 
 namespace Norrotec.RalriBex
@@ -113,8 +114,8 @@ namespace Norrotec.RalriBex
 				// text.
 				if (char.IsDigit(chars1[0]) && char.IsDigit(chars2[0]))
 				{
-					int int1 = int.Parse(str1);
-					int int2 = int.Parse(str2);
+					BigInteger int1 = BigInteger.Parse(str1);
+					BigInteger int2 = BigInteger.Parse(str2);
 					result = int1.CompareTo(int2);
 				}
 				else

@@ -59,6 +59,14 @@ namespace Norrotec.RalriBex.Tests
                 Assert.Equal(1, Value(port, "DoApply"));
             }
             Assert.Null(Value(Com6, "RS485"));
+
+            // An RS-422/485-only port lists Tri-State first, which stores no mode.
+            SetValue(Com6, "Mod422485Only", 1, RegistryValueKind.DWord);
+            settings = Select("COM6");
+            Assert.Equal("Tri-State", Find<ComboBox>(settings, "ComboBoxElectricalMode").Text);
+            Click("ButtonUpdate");
+            Assert.Equal(0, Value(Com6, "RS232"));
+            Assert.Equal(0, Value(Com6, "RS422"));
         }
     }
 }

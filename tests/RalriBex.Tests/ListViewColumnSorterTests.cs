@@ -20,6 +20,8 @@ namespace Norrotec.RalriBex.Tests
             Assert.Equal(0, Compare("COM3", "COM3"));
             // Equal runs ("007" is 7): the shorter string sorts first.
             Assert.True(Compare("COM007", "COM7") > 0);
+            // Runs too long for an int, such as serial numbers.
+            Assert.True(Compare("SN99999999999", "SN100000000000") < 0);
         }
 
         [Fact]

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Norrotec.Interop;
@@ -38,6 +40,23 @@ namespace Norrotec.RalriBex.Tests
         private void ForceReprogram()
         {
             typeof(FormMain).GetMethod("ButtonProgram_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ADeviceThatStaysUnprogrammedIsTriedThreeTimes()
+        {
+            SslpTests.SavePackage(m_package, m_payload, "None");
+            // Without an FPGA behind the port, DONE never rises.
+            using (RegistryKey device = Registry.LocalMachine.OpenSubKey(Device9212, true))
+                device.DeleteValue("Fpga");
+            // The window is made on this thread; the run goes on another, so a retry loop that never
+            // ends fails the test instead of hanging it.
+            Assert.NotNull(Form);
+            Thread program = new Thread(ForceReprogram) { IsBackground = true };
+            program.Start();
+
+            Assert.True(program.Join(TimeSpan.FromSeconds(60)), "programming never gave up");
+            Assert.Equal(3, Regex.Matches(Log, "FAILED!").Count);
         }
 
         [Fact]

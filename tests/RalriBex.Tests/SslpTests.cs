@@ -26,7 +26,7 @@ namespace Norrotec.RalriBex.Tests
         {
             string input = package + ".payload";
             File.WriteAllBytes(input, payload);
-            new Sslp("1.2", "2026-12-14", "test build", "9212", encryption, input).SaveToFile(package);
+            new Sslp("1.2", "2026-12-14", "test build für 9212", "9212", encryption, input).SaveToFile(package);
             File.Delete(input);
         }
 
@@ -44,7 +44,7 @@ namespace Norrotec.RalriBex.Tests
 
             Assert.Equal("1.2", loaded.Version);
             Assert.Equal("2026-12-14", loaded.Stamp);
-            Assert.Equal("test build", loaded.Info);
+            Assert.Equal("test build für 9212", loaded.Info);
             Assert.Equal("9212", loaded.Hardware);
             Assert.Equal(encryption, loaded.Encryption.ToString());
             Assert.Equal(payload, loaded.Data);

@@ -63,6 +63,14 @@ namespace Norrotec.RalriBex.Tests
             SetValue(Com7, "ConfigData", table, RegistryValueKind.Binary);
             Select("COM1");
             Assert.Equal("", Find<TextBox>(Select("COM7"), "TextBox9600").Text);
+
+            // A table one entry short: the missing 921600 entry shows blank.
+            table[2] = 0x3F;
+            Array.Resize(ref table, 4 + 12 * 4);
+            SetValue(Com7, "ConfigData", table, RegistryValueKind.Binary);
+            settings = new ControlRalriBexUsb(FindPort("COM7"));
+            Assert.Equal("9600", Find<TextBox>(settings, "TextBox9600").Text);
+            Assert.Equal("", Find<TextBox>(settings, "TextBox921600").Text);
         }
     }
 }
