@@ -551,8 +551,8 @@ namespace Ftdi
             {
                 string Return = "";
                 string OrgErr = "";
-                string FT245Err = "";
-                string R2Err = "";
+                string FT2232Err = "";
+                string FT232RErr = "";
                 string TotalErrors = "";
 
                 // The string checks call Equals on this wrapper's value. Both sides read from
@@ -589,7 +589,7 @@ namespace Ftdi
                     OrgErr += "Rev4" + ": " + this.eeprom.Rev4.ToString("X") + "<>" + Wrapper.eeprom.Rev4.ToString("X") + " | ";
                 //FT2232
                 if (this.eeprom.Rev5 != Wrapper.eeprom.Rev5)
-                    FT245Err += "Rev5" + ": " + this.eeprom.Rev5.ToString("X") + "<>" + Wrapper.eeprom.Rev5.ToString("X") + " | ";
+                    FT2232Err += "Rev5" + ": " + this.eeprom.Rev5.ToString("X") + "<>" + Wrapper.eeprom.Rev5.ToString("X") + " | ";
 
                 //FT245 Errors
                 if ((this.eeprom.Rev4 == 1 && this.eeprom.Version == 0) | CompareAll)
@@ -613,85 +613,85 @@ namespace Ftdi
                 if ((this.eeprom.Rev5 == 1 && this.eeprom.Version == 1) | CompareAll)
                 {
                     if (this.eeprom.AIsHighCurrent != Wrapper.eeprom.AIsHighCurrent)
-                        FT245Err += "AIsHighCurrent" + " | ";
+                        FT2232Err += "AIsHighCurrent" + " | ";
                     if (this.eeprom.AIsVCP != Wrapper.eeprom.AIsVCP)
-                        FT245Err += "AIsVCP" + " | ";
+                        FT2232Err += "AIsVCP" + " | ";
                     if (this.eeprom.BIsHighCurrent != Wrapper.eeprom.BIsHighCurrent)
-                        FT245Err += "BIsHighCurrent" + " | ";
+                        FT2232Err += "BIsHighCurrent" + " | ";
                     if (this.eeprom.BIsVCP != Wrapper.eeprom.BIsVCP)
-                        FT245Err += "BIsVCP" + " | ";
+                        FT2232Err += "BIsVCP" + " | ";
                     if (this.eeprom.IFAIsFastSer != Wrapper.eeprom.IFAIsFastSer)
-                        FT245Err += "IFAIsFastSer" + " | ";
+                        FT2232Err += "IFAIsFastSer" + " | ";
                     if (this.eeprom.IFAIsFifo != Wrapper.eeprom.IFAIsFifo)
-                        FT245Err += "IFAIsFifo" + " | ";
+                        FT2232Err += "IFAIsFifo" + " | ";
                     if (this.eeprom.IFAIsFifoTar != Wrapper.eeprom.IFAIsFifoTar)
-                        FT245Err += "IFAIsFifoTar" + " | ";
+                        FT2232Err += "IFAIsFifoTar" + " | ";
                     if (this.eeprom.IFBIsFastSer != Wrapper.eeprom.IFBIsFastSer)
-                        FT245Err += "IFBIsFastSer" + " | ";
+                        FT2232Err += "IFBIsFastSer" + " | ";
                     if (this.eeprom.IFBIsFifo != Wrapper.eeprom.IFBIsFifo)
-                        FT245Err += "IFBIsFifo" + " | ";
+                        FT2232Err += "IFBIsFifo" + " | ";
                     if (this.eeprom.IFBIsFifoTar != Wrapper.eeprom.IFBIsFifoTar)
-                        FT245Err += "IFBIsFifoTar" + " | ";
+                        FT2232Err += "IFBIsFifoTar" + " | ";
                     if (this.eeprom.IsoInA != Wrapper.eeprom.IsoInA)
-                        FT245Err += "IsoInA" + " | ";
+                        FT2232Err += "IsoInA" + " | ";
                     if (this.eeprom.IsoInB != Wrapper.eeprom.IsoInB)
-                        FT245Err += "IsoInB" + " | ";
+                        FT2232Err += "IsoInB" + " | ";
                     if (this.eeprom.IsoOutA != Wrapper.eeprom.IsoOutA)
-                        FT245Err += "IsoOutA" + " | ";
+                        FT2232Err += "IsoOutA" + " | ";
                     if (this.eeprom.IsoOutB != Wrapper.eeprom.IsoOutB)
-                        FT245Err += "IsoOutB" + " | ";
+                        FT2232Err += "IsoOutB" + " | ";
                     if (this.eeprom.PullDownEnable5 != Wrapper.eeprom.PullDownEnable5)
-                        FT245Err += "PullDownEnable5" + " | ";
+                        FT2232Err += "PullDownEnable5" + " | ";
                     if (this.eeprom.SerNumEnable5 != Wrapper.eeprom.SerNumEnable5)
-                        FT245Err += "SerNumEnable5" + " | ";
+                        FT2232Err += "SerNumEnable5" + " | ";
                     if (this.eeprom.USBVersion5 != Wrapper.eeprom.USBVersion5)
-                        FT245Err += "USBVersion5" + " | ";
+                        FT2232Err += "USBVersion5" + " | ";
                     if (this.eeprom.USBVersionEnable5 != Wrapper.eeprom.USBVersionEnable5)
-                        FT245Err += "USBVersionEnable5" + " | ";
+                        FT2232Err += "USBVersionEnable5" + " | ";
                 }
 
                 //FT232R Errors
                 if (this.eeprom.Version == 2 | CompareAll)
                 {
                     if (this.eeprom.Cbus0 != Wrapper.eeprom.Cbus0)
-                        R2Err += "Cbus0" + " | ";
+                        FT232RErr += "Cbus0" + " | ";
                     if (this.eeprom.Cbus1 != Wrapper.eeprom.Cbus1)
-                        R2Err += "Cbus1" + " | ";
+                        FT232RErr += "Cbus1" + " | ";
                     if (this.eeprom.Cbus2 != Wrapper.eeprom.Cbus2)
-                        R2Err += "Cbus2" + " | ";
+                        FT232RErr += "Cbus2" + " | ";
                     if (this.eeprom.Cbus3 != Wrapper.eeprom.Cbus3)
-                        R2Err += "Cbus3" + " | ";
+                        FT232RErr += "Cbus3" + " | ";
                     if (this.eeprom.Cbus4 != Wrapper.eeprom.Cbus4)
-                        R2Err += "Cbus4" + " | ";
+                        FT232RErr += "Cbus4" + " | ";
 
                     if (this.eeprom.EndpointSize != Wrapper.eeprom.EndpointSize)
-                        R2Err += "EndpointSize" + ": " + this.eeprom.EndpointSize.ToString("X2") + "<>" + Wrapper.eeprom.EndpointSize.ToString("X2") + " | ";
+                        FT232RErr += "EndpointSize" + ": " + this.eeprom.EndpointSize.ToString("X2") + "<>" + Wrapper.eeprom.EndpointSize.ToString("X2") + " | ";
                     if (this.eeprom.HighDriveIOs != Wrapper.eeprom.HighDriveIOs)
-                        R2Err += "HighDriveIOs" + " | ";
+                        FT232RErr += "HighDriveIOs" + " | ";
                     if (this.eeprom.InvertCTS != Wrapper.eeprom.InvertCTS)
-                        R2Err += "InvertCTS" + " | ";
+                        FT232RErr += "InvertCTS" + " | ";
                     if (this.eeprom.InvertDCD != Wrapper.eeprom.InvertDCD)
-                        R2Err += "InvertDCD" + " | ";
+                        FT232RErr += "InvertDCD" + " | ";
                     if (this.eeprom.InvertDSR != Wrapper.eeprom.InvertDSR)
-                        R2Err += "InvertDSR" + " | ";
+                        FT232RErr += "InvertDSR" + " | ";
                     if (this.eeprom.InvertDTR != Wrapper.eeprom.InvertDTR)
-                        R2Err += "InvertDTR" + " | ";
+                        FT232RErr += "InvertDTR" + " | ";
                     if (this.eeprom.InvertRI != Wrapper.eeprom.InvertRI)
-                        R2Err += "InvertRI" + " | ";
+                        FT232RErr += "InvertRI" + " | ";
                     if (this.eeprom.InvertRTS != Wrapper.eeprom.InvertRTS)
-                        R2Err += "InvertRTS" + " | ";
+                        FT232RErr += "InvertRTS" + " | ";
                     if (this.eeprom.InvertRXD != Wrapper.eeprom.InvertRXD)
-                        R2Err += "InvertRXD" + " | ";
+                        FT232RErr += "InvertRXD" + " | ";
                     if (this.eeprom.InvertTXD != Wrapper.eeprom.InvertTXD)
-                        R2Err += "InvertTXD" + " | ";
+                        FT232RErr += "InvertTXD" + " | ";
                     if (this.eeprom.PullDownEnableR != Wrapper.eeprom.PullDownEnableR)
-                        R2Err += "PullDownEnableR" + " | ";
+                        FT232RErr += "PullDownEnableR" + " | ";
                     if (this.eeprom.RIsVCP != Wrapper.eeprom.RIsVCP)
-                        R2Err += "RIsVCP" + ": " + this.eeprom.RIsVCP.ToString("X2") + "<>" + Wrapper.eeprom.RIsVCP.ToString("X2") + " | ";
+                        FT232RErr += "RIsVCP" + ": " + this.eeprom.RIsVCP.ToString("X2") + "<>" + Wrapper.eeprom.RIsVCP.ToString("X2") + " | ";
                     if (this.eeprom.SerNumEnableR != Wrapper.eeprom.SerNumEnableR)
-                        R2Err += "SerNumEnableR" + " | ";
+                        FT232RErr += "SerNumEnableR" + " | ";
                     if (this.eeprom.UseExtOsc != Wrapper.eeprom.UseExtOsc)
-                        R2Err += "UseExtOsc" + " | ";
+                        FT232RErr += "UseExtOsc" + " | ";
                 }
 
                 // Groups that have no differences are left out of the result altogether.
@@ -699,10 +699,10 @@ namespace Ftdi
                     TotalErrors += "\n\nGeneral: " + Return;
                 if (OrgErr.Length != 0)
                     TotalErrors += "\n\nRev4: " + OrgErr;
-                if (FT245Err.Length != 0)
-                    TotalErrors += "\n\nFT2232C: " + FT245Err;
-                if (R2Err.Length != 0)
-                    TotalErrors += "\n\nFT2232R: " + R2Err;
+                if (FT2232Err.Length != 0)
+                    TotalErrors += "\n\nFT2232C: " + FT2232Err;
+                if (FT232RErr.Length != 0)
+                    TotalErrors += "\n\nFT2232R: " + FT232RErr;
                 // An empty string, not a message, signals that the two images match on every field
                 // that was checked.
                 if (TotalErrors.Length == 0)
@@ -804,7 +804,7 @@ namespace Ftdi
         };
         #endregion EepromFunctionality
 
-        #region PublicPosterFunctions
+        #region PublicFunctions
 
         public static void ThrowFtdiException(Exception ex)
         {

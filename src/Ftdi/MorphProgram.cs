@@ -358,9 +358,9 @@ namespace Ftdi
             {
                 // In one-shot mode the command goes out once before polling. The loop then only
                 // reads, so later bytes cannot bury the reply.
-                byte[] outputBufer = { command };
+                byte[] outputBuffer = { command };
                 int bytesWritten;
-                Ftd2xx.FT_Write(m_handle, outputBufer, outputBufer.Length, out bytesWritten);
+                Ftd2xx.FT_Write(m_handle, outputBuffer, outputBuffer.Length, out bytesWritten);
             }
 
             Stopwatch timer = new Stopwatch();
@@ -382,9 +382,9 @@ namespace Ftdi
                     // Continuous mode writes the command again on every pass until a reply shows
                     // up. The first sync uses this to push the engine past any partial command
                     // left in its input.
-                    byte[] outputBufer = { command };
+                    byte[] outputBuffer = { command };
                     int bytesWritten;
-                    Ftd2xx.FT_Write(m_handle, outputBufer, outputBufer.Length, out bytesWritten);
+                    Ftd2xx.FT_Write(m_handle, outputBuffer, outputBuffer.Length, out bytesWritten);
                 }
 
                 // See if there is something in the receive buffer

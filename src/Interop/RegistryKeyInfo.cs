@@ -52,16 +52,16 @@ namespace Norrotec.Interop
 
             try
             {
-                byte[] name2 = new byte[4096];
+                byte[] buffer = new byte[4096];
                 uint len = 0;
 
-                if (ZwQueryKey(key.Handle.DangerousGetHandle(), InfoClass.KeyNameInformation, name2, (uint)name2.Length, ref len) == NT_STATUS_SUCCESS)
+                if (ZwQueryKey(key.Handle.DangerousGetHandle(), InfoClass.KeyNameInformation, buffer, (uint)buffer.Length, ref len) == NT_STATUS_SUCCESS)
                 {
                     // A result no longer than the offset yields an empty string. Any exception
                     // also gives an empty string instead of propagating.
                     if (len > NAME_OFFSET)
                     {
-                        name = UnicodeEncoding.Unicode.GetString(name2, NAME_OFFSET, (int)len - NAME_OFFSET);
+                        name = UnicodeEncoding.Unicode.GetString(buffer, NAME_OFFSET, (int)len - NAME_OFFSET);
                     }
                 }
             }

@@ -644,7 +644,7 @@ namespace Norrotec.RalriBex
             return Resources.unknown;
         }
 
-        #region XR232 programming
+        #region 9212 programming
 
         /// <summary>
         /// Programs every attached device whose description equals desc. With no devices, or with a
