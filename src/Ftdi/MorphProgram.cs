@@ -453,10 +453,10 @@ namespace Ftdi
             if (!IsOpen)
                 return false;
 
-            // Each group is set-low-bits, value, direction: 0x80 sets ADBUS[7:0] and 0x87 flushes
-            // the reply. Only the middle value differs, so the lines are driven to one state, then
-            // another, then back.
-            byte[] commands = { 0x80, 0x06, 0x87, 0x80, 0x86, 0x87, 0x80, 0x06, 0x87 };
+            // Each group is set-low-bits, value, direction: 0x80 sets ADBUS[7:0], and direction
+            // 0x87 makes bits 0-2 and 7 outputs. Only the middle value differs, so the lines are
+            // driven to one state, then another, then back.
+            byte[] commands = { SetLowBitsCommand, 0x06, 0x87, SetLowBitsCommand, 0x86, 0x87, SetLowBitsCommand, 0x06, 0x87 };
 
             int bytesWritten;
             if (Ftd2xx.FT_Write(m_handle, commands, commands.Length, out bytesWritten) == Ftd2xx.FT_STATUS.FT_OK)
@@ -478,7 +478,7 @@ namespace Ftdi
             // The two bytes after 0x86 form the clock divisor, low byte first; both are zero here.
             // The trailing set-low-bits group matches the idle state used by the reset and clear
             // sequences.
-            byte[] commands = { 0x86, 0x00, 0x00, 0x80, 0x06, 0x87 };
+            byte[] commands = { SetFpgaClockCommand, 0x00, 0x00, SetLowBitsCommand, 0x06, 0x87 };
 
             int bytesWritten;
             if (Ftd2xx.FT_Write(m_handle, commands, commands.Length, out bytesWritten) == Ftd2xx.FT_STATUS.FT_OK)
@@ -610,7 +610,7 @@ namespace Ftdi
             // This sequence has the same shape as the reset sequence with a different middle
             // value. Success then requires the programmed flag to read clear; if the flag is still
             // set, the clear counts as failed.
-            byte[] commands = { 0x80, 0x06, 0x87, 0x80, 0x02, 0x87, 0x80, 0x06, 0x87 };
+            byte[] commands = { SetLowBitsCommand, 0x06, 0x87, SetLowBitsCommand, 0x02, 0x87, SetLowBitsCommand, 0x06, 0x87 };
 
             int bytesWritten;
             if (Ftd2xx.FT_Write(m_handle, commands, commands.Length, out bytesWritten) == Ftd2xx.FT_STATUS.FT_OK)

@@ -47,7 +47,7 @@ namespace Norrotec.Interop
             IntPtr hMenu = GetSystemMenu(form.Handle, false);
             // The item is appended to the window's own system menu. The form must handle
             // WM_SYSCOMMAND with this id to react, and the return value is ignored.
-            AppendMenu(hMenu, (int)MF_STRING, (int)SYSMENU_ABOUT_ID, text);
+            AppendMenu(hMenu, MF_STRING, SYSMENU_ABOUT_ID, text);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Norrotec.Interop
             if (rc != 0)
                 throw new Exception("Unable to get COMDB port usage (rc = " + rc.ToString() + ")");
 
-            return (usage[port-1] == 0) ? false : true;
+            return usage[port - 1] != 0;
         }
 
         /// <summary>

@@ -870,7 +870,7 @@ namespace Norrotec.Interop
             var deviceInfoData = GetDeviceInfoData(devInfoSet, index);
 
             IntPtr regHandle = SetupDiOpenDevRegKey(devInfoSet, ref deviceInfoData,
-                (uint)DiFlagScope.DICS_GLOBAL, 0, 1, (uint)(DiDevKeySam.KEY_WRITE));
+                (uint)DiFlagScope.DICS_GLOBAL, 0, (uint)DiDevKeyType.DIREG_DEV, (uint)(DiDevKeySam.KEY_WRITE));
             if (regHandle != INVALID_HANDLE)
             {
                 // Get registry key object from the handle.
@@ -914,7 +914,7 @@ namespace Norrotec.Interop
             var deviceInfoData = GetDeviceInfoData(m_devInfoSet, index);
 
             IntPtr regHandle = SetupDiOpenDevRegKey(m_devInfoSet, ref deviceInfoData,
-                (uint)DiFlagScope.DICS_GLOBAL, 0, 1, (uint)(DiDevKeySam.KEY_READ));
+                (uint)DiFlagScope.DICS_GLOBAL, 0, (uint)DiDevKeyType.DIREG_DEV, (uint)(DiDevKeySam.KEY_READ));
             if (regHandle != INVALID_HANDLE)
             {
                 // Get the registry key object from the handle.

@@ -327,7 +327,7 @@ namespace Norrotec.RalriBex
     {
       // SetSettings opens the same class GUID, so portIndex resolves to the same device in both
       // methods.
-      SetupDi setupClass = new SetupDi("{86E0D1E0-8089-11D0-9CE4-08003E301F73}", false);
+      SetupDi setupClass = new SetupDi(SetupDi.ComPortGuid, false);
       int portIndex = setupClass.GetIndexFromInstanceId(p.InstanceId);
 
       SerialSettings settings = new SerialSettings();
@@ -414,7 +414,7 @@ namespace Norrotec.RalriBex
     /// </summary>
     private static void SetSettings(SerialSettings settings)
     {
-      SetupDi setupClass = new SetupDi("{86E0D1E0-8089-11D0-9CE4-08003E301F73}", false);
+      SetupDi setupClass = new SetupDi(SetupDi.ComPortGuid, false);
       int portIndex = setupClass.GetIndexFromInstanceId(settings.port.InstanceId);
 
       #region timing crystal frequency write
@@ -432,7 +432,7 @@ namespace Norrotec.RalriBex
       #endregion
 
       #region 16450/16550 stuff
-      // The inverse of the read at 326, so a load and save round trip keeps the stored value.
+      // The inverse of the read in GetSettings, so a load and save round trip keeps the stored value.
       setupClass.SetBoolHWRegistry(portIndex, RS485_ECHO_KEY, !settings.isSWEchoSuppress);
       setupClass.SetBoolHWRegistry(portIndex, AUTO_RTS_KEY, settings.isSWRtsAutoEnable);
       #endregion
@@ -450,7 +450,7 @@ namespace Norrotec.RalriBex
         setupClass.SetBoolHWRegistry(portIndex, SS_422_KEY, settings.is422);
         setupClass.SetBoolHWRegistry(portIndex, SS_485_4W_KEY, settings.is485);
         setupClass.SetBoolHWRegistry(portIndex, SS_TERMINATION_KEY, settings.isTerminated);
-        // The inverse of the read at 352.
+        // The inverse of the read in GetSettings.
         setupClass.SetBoolHWRegistry(portIndex, SS_ECHO_KEY, !settings.isHWEchoSuppress);
       }
       #endregion

@@ -492,7 +492,7 @@ namespace Norrotec.RalriBex
         {
             // The same interface GUID is used in SetSettings, so idx refers to the same device
             // list in both.
-            SetupDi setup = new SetupDi("{86E0D1E0-8089-11D0-9CE4-08003E301F73}", false);
+            SetupDi setup = new SetupDi(SetupDi.ComPortGuid, false);
             int idx = setup.GetIndexFromInstanceId(p.InstanceId);
             SerialSettings s = new SerialSettings();
             s.port = p;
@@ -570,7 +570,7 @@ namespace Norrotec.RalriBex
         private static void SetSettings(SerialSettings settings)
         {
             // Must match the GUID in GetSettings so idx selects the same device.
-            SetupDi setup = new SetupDi("{86E0D1E0-8089-11D0-9CE4-08003E301F73}", false);
+            SetupDi setup = new SetupDi(SetupDi.ComPortGuid, false);
             int idx = setup.GetIndexFromInstanceId(settings.port.InstanceId);
             // DoApply is set on this port and again on every sibling in ConfigureSiblings.
             // RS485ActiveLow is always written as true.

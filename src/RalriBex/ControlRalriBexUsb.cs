@@ -281,7 +281,7 @@ namespace Norrotec.RalriBex
                 {
                     // The result is truncated, so a stored rate rarely reads back as typed. 115200
                     // is stored as divisor 26 and reads back as 3000000 / 26 = 115384.
-                    uint tmpRate = (uint)((3000000.0 / (double)rate)); // Truncate
+                    uint tmpRate = (uint)(3000000.0 / rate); // Truncate
                     return tmpRate.ToString();
                 }
                 else
@@ -405,9 +405,9 @@ namespace Norrotec.RalriBex
 
         private void TextBoxBaudAlias_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Only digits and backspace (8) are allowed. With MaxLength 9 any typed value fits a
+            // Only digits and backspace are allowed. With MaxLength 9 any typed value fits a
             // uint, and SetBaudRate's TryParse rejects non-numeric pasted text.
-            if (!char.IsDigit(e.KeyChar) && (int)e.KeyChar != 8)
+            if (!char.IsDigit(e.KeyChar) && e.KeyChar != (char)Keys.Back)
                 e.Handled = true;
         }
 

@@ -78,7 +78,7 @@ namespace Norrotec.RalriBex
         /// <param name="e"></param>
         private void FormMain_Load(object sender, EventArgs e)
         {
-            this.Text = this.Text + " v" + Application.ProductVersion.ToString();
+            this.Text = this.Text + " v" + Application.ProductVersion;
             this.AddToLog("Application Startup (" + this.Text + ")!");
 
             // Buttons whose actions need elevation show the shield icon when the process is not
